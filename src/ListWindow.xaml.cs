@@ -19,6 +19,7 @@ namespace DRABEVIK
         public ListWindow(MainWindow mainWindow)
         {
             InitializeComponent();           
+            backWindow = mainWindow;
         }
 
         /// <summary>
@@ -112,8 +113,6 @@ namespace DRABEVIK
         /// <param name="e"></param>
         private void BackBtn_Click(object sender, RoutedEventArgs e)
         {
-            // This shows the MainWindow created by this window's field initializer, not the one
-            // passed to the constructor.
             backWindow.Show();
             this.Close();
         }

@@ -190,6 +190,7 @@ namespace DRABEVIK
             // Slider_ValueChanged, which shows the pause button again.
             playBtn.Visibility = Visibility.Visible;
             pauseBtn.Visibility = Visibility.Hidden;
+            playStatus = false;
         }
 
         private void Timer_tick(object sender, EventArgs e)
@@ -836,7 +837,7 @@ namespace DRABEVIK
                     savepath = FilePath.TextPath + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + lang + ".txt";
 
                 // For CN the text is appended as UTF-8 through StreamWriter. Other languages are
-                // written with the system default ANSI encoding.
+                // written as UTF-8 bytes too, the encoding TextWindow reads them with.
                 if (lang.Contains("CN"))
                 {
                     using (StreamWriter sw = new StreamWriter(savepath, true, Encoding.UTF8))
@@ -849,7 +850,7 @@ namespace DRABEVIK
                 {
                     using (FileStream fs = new FileStream(savepath, FileMode.OpenOrCreate, FileAccess.Write))
                     {
-                        byte[] buffer = System.Text.Encoding.Default.GetBytes(txt);
+                        byte[] buffer = System.Text.Encoding.UTF8.GetBytes(txt);
                         fs.Write(buffer, 0, buffer.Length);
                     }
                 }
