@@ -15,7 +15,7 @@ namespace DRABEVIK
     {
         public ObservableCollection<ModelFile> CollectionModelFile = new ObservableCollection<ModelFile>();
         public ObservableCollection<Param.FileList> usersss = new ObservableCollection<Param.FileList>();
-        MainWindow backWindow = new MainWindow();
+        MainWindow backWindow;
         public ListWindow(MainWindow mainWindow)
         {
             InitializeComponent();           

@@ -22,7 +22,7 @@ namespace DRABEVIK
         
 
 
-        MainWindow backWindow=new MainWindow();
+        MainWindow backWindow;
         BaiduParam baiduapi = new BaiduParam();
 
         string filePath =string.Empty;
@@ -195,9 +195,11 @@ namespace DRABEVIK
 
         private void Timer_tick(object sender, EventArgs e)
         {
-            // Assigning the slider raises Slider_ValueChanged, which writes the same seconds back
-            // to mediaElement.Position and shows the pause button, so every tick also seeks.
+            // The handler is detached while the slider follows playback, so a tick does not seek;
+            // only the user's own moves reach Slider_ValueChanged.
+            sliderPosition.ValueChanged -= Slider_ValueChanged;
             sliderPosition.Value = mediaElement.Position.TotalSeconds;
+            sliderPosition.ValueChanged += Slider_ValueChanged;
             timeCount = mediaElement.Position.TotalSeconds;
             propessLabel.Content = string.Format("{0:00}:{1:00}:{2:00}", (int)timeCount / 3600, ((int)timeCount / 60) < 60 ? (int)timeCount / 60 : (int)timeCount / 60 % 60, timeCount % 60);
 
@@ -234,8 +236,12 @@ namespace DRABEVIK
         {
             mediaElement.Position = TimeSpan.FromSeconds(sliderPosition.Value);
 
-            playBtn.Visibility = Visibility.Hidden;
-            pauseBtn.Visibility = Visibility.Visible;
+            // Seeking does not resume a paused player, so the buttons change only while playing.
+            if (playStatus)
+            {
+                playBtn.Visibility = Visibility.Hidden;
+                pauseBtn.Visibility = Visibility.Visible;
+            }
         }
 
         #endregion
@@ -440,8 +446,6 @@ namespace DRABEVIK
             }
             else
             {
-                count.Signal();
-                
                 // This strips a surrounding "[\r\n" and "\r\n]" and turns quotes into spaces, e.g.
                 // "[\r\n\"hello\"\r\n]" becomes " hello ", then "hello" after Trim.
                 returnText = returnText.Replace("[\r\n", "").Replace("\r\n]", "").Replace("\"", " ");
@@ -456,13 +460,19 @@ namespace DRABEVIK
                 abc[index] = returnText;
 #endregion
 
-                a++;
-                foreach (string aa in abc)
+                // Every finished segment redraws the whole text with all slots filled so far. The
+                // lock lets one task join and draw at a time, so the last redraw holds every slot.
+                lock (abc)
                 {
-                    retStr += aa;
+                    a++;
+                    foreach (string aa in abc)
+                    {
+                        retStr += aa;
+                    }
+                    ShowRichText(retStr);
                 }
-                // Every finished segment redraws the whole text with all slots filled so far.
-                ShowRichText(retStr);
+                // The countdown is released only once this segment's text is stored and shown.
+                count.Signal();
             }
 
         }
@@ -471,7 +481,8 @@ namespace DRABEVIK
         #region 显示转写效果
         private void ShowRichText(String text)
         {
-            this.Dispatcher.BeginInvoke(new Action(delegate ()
+            // The clear waits like the redraw below, so it cannot land after the new document.
+            this.Dispatcher.Invoke(new Action(delegate ()
             {
                 richTextBox1.Document.Blocks.Clear();
 
@@ -518,6 +529,7 @@ namespace DRABEVIK
                 this.Dispatcher.BeginInvoke(new Action(delegate ()
                 {
                     richTextBox1.IsReadOnly = false;
+                    content1.Visibility = System.Windows.Visibility.Hidden;
                 }));
 
                 return;
@@ -696,7 +708,7 @@ namespace DRABEVIK
 
 
                     
-                    if (InitialLanguage.Dev_pid.Contains("1537"))
+                    if (InitialLanguage.Dev_pid.Contains("1537") && File.Exists("apilib.dat"))
                     {
                         //百度API转写
                         
@@ -746,6 +758,7 @@ namespace DRABEVIK
         {
             //清除转写线程
             this.Close();
+            timer.Stop();
             // Setting endStatus before the abort makes running tasks return without touching the
             // text or the countdown.
             endStatus = true;

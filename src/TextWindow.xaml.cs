@@ -63,10 +63,6 @@ namespace DRABEVIK
         {
             if (File.Exists(textpath))
             {
-                // The old file is deleted before the content check, so saving an empty box deletes
-                // the file and writes nothing.
-                File.Delete(textpath);
-
                 TextRange textRange = new TextRange(richTextBox.Document.ContentStart, richTextBox.Document.ContentEnd);
 
                 string str = textRange.Text.Trim();
@@ -74,6 +70,9 @@ namespace DRABEVIK
                 {
                     return;
                 }
+                // The old file is deleted only after the content check, so saving an empty box
+                // leaves the file as it was.
+                File.Delete(textpath);
                 // The saved text is trimmed and then given a four-space indent, so leading
                 // whitespace typed by the user is replaced.
                 str = "    " + str;
