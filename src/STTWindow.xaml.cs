@@ -34,16 +34,16 @@ namespace DRABEVIK
 
         bool canRecognition = false;
         int state = 0;//标记音频的分段数
-        String[] abc = null;
+        String[] segmentTexts = null;
 
         String displaytext = string.Empty;
 
         CountdownEvent count = null;
         Task[] task = null;
 
-        List<string> cities = new List<string>();
+        List<string> segmentFiles = new List<string>();
 
-        int a = 0;
+        int finishedCount = 0;
         int i = 0;
         int j = 0;
         bool failed = false;
@@ -53,7 +53,7 @@ namespace DRABEVIK
         DispatcherTimer timer = new DispatcherTimer();
 
         string[] recogFile;
-        int circulation = 15;//网络重试次数
+        int retryLimit = 15;//网络重试次数
 
 
         public STTWindow(MainWindow mainWindow)
@@ -120,9 +120,9 @@ namespace DRABEVIK
 #region 显示背景页
 
             // The overlay covers the text row until a worker hides it on completion or error.
-            content1.Dispatcher.Invoke(new Action(delegate ()
+            overlayPanel.Dispatcher.Invoke(new Action(delegate ()
             {
-                content1.Visibility = System.Windows.Visibility.Visible;
+                overlayPanel.Visibility = System.Windows.Visibility.Visible;
             }));
 
             
@@ -201,7 +201,7 @@ namespace DRABEVIK
             sliderPosition.Value = mediaElement.Position.TotalSeconds;
             sliderPosition.ValueChanged += Slider_ValueChanged;
             timeCount = mediaElement.Position.TotalSeconds;
-            propessLabel.Content = string.Format("{0:00}:{1:00}:{2:00}", (int)timeCount / 3600, ((int)timeCount / 60) < 60 ? (int)timeCount / 60 : (int)timeCount / 60 % 60, timeCount % 60);
+            progressLabel.Content = string.Format("{0:00}:{1:00}:{2:00}", (int)timeCount / 3600, ((int)timeCount / 60) < 60 ? (int)timeCount / 60 : (int)timeCount / 60 % 60, timeCount % 60);
 
         }
 
@@ -269,15 +269,15 @@ namespace DRABEVIK
             {
                 if (n < 10)
                 {
-                    cities.Add(FilePath.TempPath + "\\audio00" + n + ".wav");
+                    segmentFiles.Add(FilePath.TempPath + "\\audio00" + n + ".wav");
                 }
                 else if (n < 100)
                 {
-                    cities.Add(FilePath.TempPath + "\\audio0" + n + ".wav");
+                    segmentFiles.Add(FilePath.TempPath + "\\audio0" + n + ".wav");
                 }
                 else
                 {
-                    cities.Add(FilePath.TempPath + "\\audio" + n + ".wav");
+                    segmentFiles.Add(FilePath.TempPath + "\\audio" + n + ".wav");
                 }
             }
             #endregion
@@ -285,9 +285,9 @@ namespace DRABEVIK
             // starts.
             if (recogFile.Length==0)
             {
-                content1.Dispatcher.Invoke(new Action(delegate ()
+                overlayPanel.Dispatcher.Invoke(new Action(delegate ()
                 {
-                    content1.Visibility = System.Windows.Visibility.Hidden;
+                    overlayPanel.Visibility = System.Windows.Visibility.Hidden;
                 }));
                 MessageBoxResult mr = MessageBox.Show("文件解析出现错误，请重试", "", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
@@ -297,10 +297,10 @@ namespace DRABEVIK
             // segments give 10. Otherwise it stays 15.
             if (recogFile.Length < 3)
             {
-                circulation = recogFile.Length * 5;
+                retryLimit = recogFile.Length * 5;
             }
 
-            abc = new string[recogFile.Length];
+            segmentTexts = new string[recogFile.Length];
 
             // Every branch of the body breaks, so the loop body runs at most once.
             while (!(state > recogFile.Length))
@@ -312,9 +312,9 @@ namespace DRABEVIK
                     {
 
 
-                            content1.Dispatcher.Invoke(new Action(delegate ()
+                            overlayPanel.Dispatcher.Invoke(new Action(delegate ()
                             {
-                                content1.Visibility = System.Windows.Visibility.Hidden;
+                                overlayPanel.Visibility = System.Windows.Visibility.Hidden;
                             }));
 
                             MessageBoxResult result = MessageBox.Show("文件过大，暂不支持转写", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
@@ -361,9 +361,9 @@ namespace DRABEVIK
 
                         }));
 
-                        content1.Dispatcher.Invoke(new Action(delegate ()
+                        overlayPanel.Dispatcher.Invoke(new Action(delegate ()
                         {
-                            content1.Visibility = System.Windows.Visibility.Hidden;
+                            overlayPanel.Visibility = System.Windows.Visibility.Hidden;
                         }));
 
                         string message = "文本转写完成";
@@ -389,15 +389,15 @@ namespace DRABEVIK
         public class ThreadTest  //线程类
         {
             private STTWindow sTTWindow;
-            readonly int y;
-            public ThreadTest(int z)//这个类的构造函数,用于接收数据用
+            readonly int index;
+            public ThreadTest(int index)//这个类的构造函数,用于接收数据用
             {
-                y = z;
+                this.index = index;
             }
             public void ThreadProc()
             {
-                sTTWindow.MyHttpRequest(y);
-                Console.WriteLine(y);
+                sTTWindow.MyHttpRequest(index);
+                Console.WriteLine(index);
             }
         }
 
@@ -407,13 +407,13 @@ namespace DRABEVIK
         /// </summary>
         void MyHttpRequest(object state)
         {
-            int outputcount = 0;
+            int retryCount = 0;
             int index = (int)state;
             String retStr = string.Empty;
             String returnText = string.Empty;
 
 
-            returnText = SttCN.GetStrText(cities[index]);
+            returnText = SttCN.GetStrText(segmentFiles[index]);
             Console.WriteLine(endStatus);
             // Once endStatus is set, the task returns without signalling. Goback sets it, aborts
             // the waiting thread and disposes count, so nothing is left waiting.
@@ -422,14 +422,14 @@ namespace DRABEVIK
                 return;
             }
             // This retries only while the service returns this exact text. Each retry needs a
-            // connection and outputcount below circulation, so with circulation 15 there are at
+            // connection and retryCount below retryLimit, so with retryLimit 15 there are at
             // most 15 retries after the first call.
             while (returnText == "网络异常，请重试")
             {
-                if (Internet.IsConnectInternet() && outputcount < circulation)
+                if (Internet.IsConnectInternet() && retryCount < retryLimit)
                 {
-                    Console.WriteLine(outputcount);
-                    returnText = SttCN.GetStrText(cities[index]);
+                    Console.WriteLine(retryCount);
+                    returnText = SttCN.GetStrText(segmentFiles[index]);
                 }
                 else
                 {
@@ -437,7 +437,7 @@ namespace DRABEVIK
                     failed = true;
                     break;
                 }
-                outputcount++;
+                retryCount++;
             }
 
             if (endStatus)
@@ -457,17 +457,17 @@ namespace DRABEVIK
                 Console.WriteLine(">>>{0}", returnText);
                 // Each task writes only its own slot, so the text stays in segment order whatever
                 // order requests finish in. Slots still null add nothing when joined below.
-                abc[index] = returnText;
+                segmentTexts[index] = returnText;
 #endregion
 
                 // Every finished segment redraws the whole text with all slots filled so far. The
                 // lock lets one task join and draw at a time, so the last redraw holds every slot.
-                lock (abc)
+                lock (segmentTexts)
                 {
-                    a++;
-                    foreach (string aa in abc)
+                    finishedCount++;
+                    foreach (string segmentText in segmentTexts)
                     {
-                        retStr += aa;
+                        retStr += segmentText;
                     }
                     ShowRichText(retStr);
                 }
@@ -529,7 +529,7 @@ namespace DRABEVIK
                 this.Dispatcher.BeginInvoke(new Action(delegate ()
                 {
                     richTextBox1.IsReadOnly = false;
-                    content1.Visibility = System.Windows.Visibility.Hidden;
+                    overlayPanel.Visibility = System.Windows.Visibility.Hidden;
                 }));
 
                 return;
@@ -537,7 +537,7 @@ namespace DRABEVIK
 
 
             //数组存放字符信息
-            abc = new string[recogFile.Length];
+            segmentTexts = new string[recogFile.Length];
 
             // The loop ends once i passes the segment count. The completion branch below pushes it
             // past.
@@ -551,9 +551,9 @@ namespace DRABEVIK
                         i++;
                         canRecognition = true;
                         endStatus = true;
-                        content1.Dispatcher.Invoke(new Action(delegate ()
+                        overlayPanel.Dispatcher.Invoke(new Action(delegate ()
                         {
-                            content1.Visibility = System.Windows.Visibility.Hidden;
+                            overlayPanel.Visibility = System.Windows.Visibility.Hidden;
                         }));
 
                         richTextBox1.Dispatcher.Invoke(new Action(delegate ()
@@ -583,7 +583,8 @@ namespace DRABEVIK
                         BaiduParam.APIRecord = FilePath.TempPath + "\\audio" + i + ".wav";
                     }
 
-                    // i is advanced before the request, so this segment's text goes to abc[i - 1].
+                    // i is advanced before the request, so this segment's text goes to
+                    // segmentTexts[i - 1].
                     i++;
                     reconStr = STT.GetStrText();
                     // On an empty result, canRecognition stays false and the loop moves to the
@@ -602,28 +603,28 @@ namespace DRABEVIK
                         // thread, so the reset happens before the next pass of the loop.
                         canRecognition = true;
                         Console.WriteLine(">>>{0}", reconStr);
-                        abc[i - 1] = reconStr;
+                        segmentTexts[i - 1] = reconStr;
 
 
                         if (recogFile.Length > 1)
                         {
                             // With more than one segment, a last slot holding exactly this error
                             // text is blanked.
-                            if (abc[recogFile.Length - 1] == "3301识别错误！")
+                            if (segmentTexts[recogFile.Length - 1] == "3301识别错误！")
                             {
-                                abc[recogFile.Length - 1] = "";
+                                segmentTexts[recogFile.Length - 1] = "";
                             }
                         }
 
 
-                        string aa = string.Empty;
-                        foreach (string a in abc)
+                        string joinedText = string.Empty;
+                        foreach (string segmentText in segmentTexts)
                         {
-                            System.Console.WriteLine(a);
-                            aa += a;
+                            System.Console.WriteLine(segmentText);
+                            joinedText += segmentText;
                         }
                         // 读取录音文本返回值
-                        ShowRichText(aa);
+                        ShowRichText(joinedText);
 
                     }
 
@@ -689,10 +690,10 @@ namespace DRABEVIK
         {
                 // A restart runs only while the overlay is hidden, i.e. no transcription is
                 // showing as in progress.
-                if (content1.Visibility == Visibility.Hidden)
+                if (overlayPanel.Visibility == Visibility.Hidden)
                 { 
-                    content1.Visibility = Visibility.Visible;
-                    abc = null;
+                    overlayPanel.Visibility = Visibility.Visible;
+                    segmentTexts = null;
                     displaytext = string.Empty;
                     FlowDocument doc = richTextBox1.Document;
                     doc.Blocks.Clear();
