@@ -670,7 +670,6 @@ namespace DRABEVIK
         {
 
             TextRange text = new TextRange(richTextBox1.Document.ContentStart, richTextBox1.Document.ContentEnd);
-            string a = text.Text.Replace("\n", "").Replace("\r", "").Replace(" ", "").Replace("\t", "");
 
             this.Visibility = Visibility.Hidden;
             // The window receives the raw text with its line breaks kept.
