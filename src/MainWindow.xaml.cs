@@ -35,10 +35,8 @@ namespace DRABEVIK
             // FilePath1 must already hold an absolute path here, or the Uri constructor throws.
             mediaElement.Source = new Uri(FilePath.FilePath1, UriKind.Absolute);
             Console.WriteLine("Source = {0}",mediaElement.Source);
-            string str = string.Empty;
             // The bundled ffmpeg build is picked to match the process bitness.
-            str = FilePath.Is64Bit() == true ? FilePath.binPath + @"\ffmpeg\64\ffmpeg.exe" : FilePath.binPath + @"\ffmpeg\32\ffmpeg.exe";
-            FilePath.FfmpegPath = str;
+            FilePath.FfmpegPath = FilePath.Is64Bit() ? FilePath.binPath + @"\ffmpeg\64\ffmpeg.exe" : FilePath.binPath + @"\ffmpeg\32\ffmpeg.exe";
             string[] texts = null;
             //判断文本是否存在 不存在调用接口获取 存在则判断是否过期
             if (!File.Exists("token.dat"))
@@ -209,8 +207,8 @@ namespace DRABEVIK
         private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             Hide();
-            STTWindow tTWindow = new STTWindow(this);
-            tTWindow.Show();
+            STTWindow sTTWindow = new STTWindow(this);
+            sTTWindow.Show();
         }
         /// <summary>
         /// 语言选择下拉框
@@ -221,10 +219,10 @@ namespace DRABEVIK
         {
             // Every item carries a Tag, so a null Tag would throw here; the Tag values are the ids
             // passed on as Dev_pid.
-            ComboBoxItem te = (ComboBoxItem)comboBox1.SelectedItem;
-            string dev_pid = te.Tag.ToString();
+            ComboBoxItem selectOption = (ComboBoxItem)comboBox1.SelectedItem;
+            string dev_pid = selectOption.Tag.ToString();
             InitialLanguage.Dev_pid= dev_pid;
-            InitialLanguage.RegnitionLanguage= te.Content.ToString(); 
+            InitialLanguage.RegnitionLanguage= selectOption.Content.ToString(); 
             // Each Tag is mapped to a language code kept in GoogleTrans; "1837" shares
             // "cmn-Hans-CN" with "1537". An unknown Tag leaves the earlier code in place.
             if (dev_pid == "1537")
