@@ -32,8 +32,8 @@ namespace DRABEVIK
         public MainWindow()
         {
             InitializeComponent();
-            // FilePath1 must already hold an absolute path here, or the Uri constructor throws.
-            mediaElement.Source = new Uri(FilePath.FilePath1, UriKind.Absolute);
+            // RecordFile must already hold an absolute path here, or the Uri constructor throws.
+            mediaElement.Source = new Uri(FilePath.RecordFile, UriKind.Absolute);
             Console.WriteLine("Source = {0}",mediaElement.Source);
             // The bundled ffmpeg build is picked to match the process bitness.
             FilePath.FfmpegPath = FilePath.Is64Bit() ? FilePath.binPath + @"\ffmpeg\64\ffmpeg.exe" : FilePath.binPath + @"\ffmpeg\32\ffmpeg.exe";
@@ -184,7 +184,7 @@ namespace DRABEVIK
                     // shows a prompt asking for a recorder file.
                     if (AudioData.GetAudioInfo(filePath))
                     {
-                        FilePath.FilePath1 = filePath;
+                        FilePath.RecordFile = filePath;
                         // DoWork does nothing, so this only defers opening STTWindow until the
                         // completed event, which runs on the UI thread.
                         backworker.RunWorkerAsync();
@@ -222,7 +222,7 @@ namespace DRABEVIK
             ComboBoxItem selectOption = (ComboBoxItem)comboBox1.SelectedItem;
             string dev_pid = selectOption.Tag.ToString();
             InitialLanguage.Dev_pid= dev_pid;
-            InitialLanguage.RegnitionLanguage= selectOption.Content.ToString(); 
+            InitialLanguage.RecognitionLanguage= selectOption.Content.ToString(); 
             // Each Tag is mapped to a language code kept in GoogleTrans; "1837" shares
             // "cmn-Hans-CN" with "1537". An unknown Tag leaves the earlier code in place.
             if (dev_pid == "1537")
@@ -241,7 +241,7 @@ namespace DRABEVIK
             {
                 InitialLanguage.GoogleTrans = "cmn-Hans-CN";
             }
-            Console.WriteLine(">>>{0},{1},{2}\n", InitialLanguage.Dev_pid, InitialLanguage.RegnitionLanguage, InitialLanguage.GoogleTrans);
+            Console.WriteLine(">>>{0},{1},{2}\n", InitialLanguage.Dev_pid, InitialLanguage.RecognitionLanguage, InitialLanguage.GoogleTrans);
         }
         /// <summary>
         /// 页面加载完成  下拉框初始识别为普通话

@@ -60,9 +60,9 @@ namespace DRABEVIK
         {
             InitializeComponent();
             backWindow = mainWindow;
-            // UriKind.Absolute makes this throw unless FilePath1 is an absolute path. Playback
+            // UriKind.Absolute makes this throw unless RecordFile is an absolute path. Playback
             // starts here, and MediaOpened plays again and starts the timer.
-            mediaElement.Source = new Uri(FilePath.FilePath1, UriKind.Absolute);
+            mediaElement.Source = new Uri(FilePath.RecordFile, UriKind.Absolute);
             Console.WriteLine("stt Source>>{0}", mediaElement.Source);
             mediaElement.Play();
             Console.WriteLine("---start play");
@@ -148,7 +148,7 @@ namespace DRABEVIK
                 filePath = mp3[0];
             }
            
-            ChLabel.Content = InitialLanguage.RegnitionLanguage;
+            ChLabel.Content = InitialLanguage.RecognitionLanguage;
 
             
 
@@ -254,7 +254,7 @@ namespace DRABEVIK
             // queued behind the framework default.
             System.Net.ServicePointManager.DefaultConnectionLimit = 512;
 
-            Audiodeal.CopyFile(FilePath.FilePath1);
+            Audiodeal.CopyFile(FilePath.RecordFile);
             String tempMp3 = FilePath.TempPath + "\\tempt.mp3";
             Audiodeal.ConvertVideo(tempMp3);
             Audiodeal.CutFile();
@@ -510,9 +510,9 @@ namespace DRABEVIK
         #region 分段转写
         void PostFile()
         {
-            Console.WriteLine(FilePath.FilePath1);
+            Console.WriteLine(FilePath.RecordFile);
             //复制并采样
-            Audiodeal.CopyFile(FilePath.FilePath1);
+            Audiodeal.CopyFile(FilePath.RecordFile);
             String tempMp3 = FilePath.TempPath + "\\tempt.mp3";
             //采样音频
             Audiodeal.ConvertVideo(tempMp3);

@@ -23,7 +23,7 @@ namespace DRABEVIK.Param
         /// <summary>
         /// 当前使用的录音文件，初始为程序所在文件夹（绝对路径）
         /// </summary>
-        public static string FilePath1 = binPath;
+        public static string RecordFile = binPath;
         /// <summary>
         /// ffmpeg 程序路径，由 MainWindow 设置
         /// </summary>

@@ -12,7 +12,7 @@ namespace DRABEVIK.Param
         /// <summary>
         /// 识别语言名称
         /// </summary>
-        public static string RegnitionLanguage = "普通话";
+        public static string RecognitionLanguage = "普通话";
         /// <summary>
         /// 识别语言代码，后两位用作保存文件名的后缀
         /// </summary>
