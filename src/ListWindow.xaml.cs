@@ -14,7 +14,7 @@ namespace DRABEVIK
     public partial class ListWindow : Window
     {
         public ObservableCollection<ModelFile> CollectionModelFile = new ObservableCollection<ModelFile>();
-        public ObservableCollection<Param.FileList> usersss = new ObservableCollection<Param.FileList>();
+        public ObservableCollection<Param.FileList> fileList = new ObservableCollection<Param.FileList>();
         MainWindow backWindow;
         public ListWindow(MainWindow mainWindow)
         {
@@ -53,12 +53,12 @@ namespace DRABEVIK
                     // file in the folder.
                     if (strArray[i].EndsWith(".txt", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        usersss.Add(file);
+                        fileList.Add(file);
                     }
                 }
                 // The list is bound only when the folder has at least one file, so an empty folder
                 // leaves the view with no data source.
-                this.DataContext = usersss;
+                this.DataContext = fileList;
             }
         }
 
@@ -84,7 +84,7 @@ namespace DRABEVIK
                 }
                 // The row is removed even when the file is already gone, so the list matches the
                 // folder either way.
-                usersss.Remove(file);
+                fileList.Remove(file);
                 // The row's own button supplies the item through its DataContext, not the list's
                 // selection.
                 ListView.Items.Refresh();
