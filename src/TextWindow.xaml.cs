@@ -14,19 +14,19 @@ namespace DRABEVIK
     /// </summary>
     public partial class TextWindow : Window
     {
-        private ListWindow backWindows;
+        private ListWindow backWindow;
         private string filename = string.Empty;
         private string textpath = string.Empty;
         /// <summary>
         /// path is a bare file name inside TextPath, not a full path.
         /// </summary>
-        public TextWindow(ListWindow backWindows,string path)
+        public TextWindow(ListWindow backWindow,string path)
         {
             InitializeComponent();
 
 
             
-            this.backWindows = backWindows;
+            this.backWindow = backWindow;
             FileName.Content = path;
             String contents = String.Empty;
             filename = path;
@@ -149,7 +149,7 @@ namespace DRABEVIK
         {
             // The list window was only hidden, so making it visible restores it as it was, without
             // reloading files.
-            backWindows.Visibility = Visibility.Visible;
+            backWindow.Visibility = Visibility.Visible;
             Close();
         }
     }
